@@ -3,9 +3,7 @@ using DrawTools;
 using Newtonsoft.Json;
 
 using PDFEditor.WPF.Enums;
-using PDFEditor.WPF.Helpers;
 using PDFEditor.WPF.Models;
-using PDFEditor.WPF.Models.ControlModels;
 using PDFEditor.WPF.ViewModels;
 using PDFEditor.WPF.ViewModels.ControlViewModels;
 using PDFEditor.WPF.ViewModels.PageViewModels;
@@ -21,11 +19,9 @@ using System.Windows;
 using CommonServiceLocator;
 
 using GalaSoft.MvvmLight.Command;
-using GalaSoft.MvvmLight.Extras;
 using GalaSoft.MvvmLight.Messaging;
 
 using HandyControl.Controls;
-using HandyControl.Data;
 using HandyControl.Tools.Extension;
 
 using GalaSoft.MvvmLight;

@@ -11,7 +11,6 @@ using System.Windows;
 using CommonServiceLocator;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
-using Lierda.WPFHelper;
 using PDFEditor.WPF.ViewModels.PageViewModels;
 using PDFEditor.WPF.ViewModels.ControlViewModels;
 using LanguageResource = PDFEditor.WPF.Properties.Resources;

@@ -4,6 +4,7 @@ using PDFEditor.WPF.Interfaces;
 using PDFEditor.WPF.Models;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
@@ -97,13 +98,27 @@ namespace PDFEditor.WPF.Views.ControlViews
                     ToolTip = $"{PDFEditor.WPF.Properties.Resources.PdfDocumentMenuPageToolTip} : {i + 1}",
                     CurrentPageIndex = i,
                     FormatIndex = i + 1,
-                    CurrentVisualList = new List<System.Windows.Media.Visual>()
+                    CurrentVisualList = new List<System.Windows.Media.Visual>(),
+                    ImageData = RenderPageImage(i)
                 });
             }
             // Both lists share the same item list in page order. PdfLabelSave and the exit check
             // therefore read PageListBox.Items[i] as page i.
             PageListBox.ItemsSource = pdfList;
             PageThumbListBox.ItemsSource = pdfList;
+        }
+
+        /// <summary>
+        /// The page rendered from the preview document at 96 dpi, as PNG bytes.
+        /// </summary>
+        private byte[] RenderPageImage(int pageIndex)
+        {
+            using (var image = _dataContext.CurrentPreviewPdfDocument.Render(pageIndex, 96, 96, false))
+            using (var stream = new MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return stream.ToArray();
+            }
         }
 
         /// <summary>
@@ -171,6 +186,38 @@ namespace PDFEditor.WPF.Views.ControlViews
         }
 
         /// <summary>
+        /// The current page follows the selected thumbnail.
+        /// </summary>
+        private void PageThumbListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            currentPageIndex = PageThumbListBox.SelectedIndex;
+        }
+
+        private void PreviousPageButton_Click(object sender, RoutedEventArgs e)
+        {
+            ShowPage(GetPreviousPageIndex(currentPageIndex));
+        }
+
+        private void NextPageButton_Click(object sender, RoutedEventArgs e)
+        {
+            ShowPage(GetNextPageIndex(currentPageIndex, totalPage));
+        }
+
+        /// <summary>
+        /// Scrolls the pages to the page and selects its thumbnail; -1 shows nothing.
+        /// </summary>
+        private void ShowPage(int pageIndex)
+        {
+            if (pageIndex == -1)
+            {
+                return;
+            }
+            PageListBox.ScrollIntoView(PageListBox.Items[pageIndex]);
+            PageThumbListBox.SelectedIndex = pageIndex;
+            PageThumbListBox.ScrollIntoView(PageThumbListBox.Items[pageIndex]);
+        }
+
+        /// <summary>
         /// 页面列表的鼠标滚轮事件，同步缩略图的选中项
         /// </summary>
         /// <param name="sender"></param>
@@ -226,7 +273,8 @@ namespace PDFEditor.WPF.Views.ControlViews
         /// </summary>
         public void ZoomOut()
         {
-            // Each call subtracts 0.3, e.g. 1.0 → 0.7 → 0.4. No clamping is done here.
+            // Each call subtracts 0.3, e.g. 1.0 → 0.7 → 0.4. The model's Zoom setter keeps it above
+            // zero: a step that would reach zero or below leaves the zoom as it is.
             _dataContext.Zoom -= 0.3;
         }
 
@@ -299,6 +347,7 @@ namespace PDFEditor.WPF.Views.ControlViews
                 // nothing. The saved document is CurrentPdfDocument, not the preview document.
                 PdfLabelSave();
                 _dataContext.CurrentPdfDocument.Save(saveFileDialog.FileName);
+                _dataContext.CurrentPdfDocument = PdfReader.Open(saveFileDialog.FileName, PdfDocumentOpenMode.Modify);
             }
         }
 
@@ -316,6 +365,7 @@ namespace PDFEditor.WPF.Views.ControlViews
             PdfLabelSave();
 
             _dataContext.CurrentPdfDocument.Save(_dataContext.OriginalFilePath);
+            _dataContext.CurrentPdfDocument = PdfReader.Open(_dataContext.OriginalFilePath, PdfDocumentOpenMode.Modify);
         }
 
         /// <summary>
@@ -368,10 +418,11 @@ namespace PDFEditor.WPF.Views.ControlViews
                         pta.Title = $"This is this {(j + 1)} Annotation";
                         pta.Contents = annDraw.annText;
                         pta.Icon = PdfSharp.Pdf.Annotations.PdfTextAnnotationIcon.Note;
-                        // The note gets a 30 × 30 box whose corner is the marking's start point,
-                        // with the coordinates taken as they are.
+                        // The note gets a 30 × 30 box whose top left corner is the marking's start
+                        // point, converted from WPF units (1/96 inch from the top) to points from
+                        // the bottom of the page.
                         pta.Rectangle = new PdfSharp.Pdf.PdfRectangle(new PdfSharp.Drawing.XRect(
-                            new PdfSharp.Drawing.XPoint(annDraw.startPoint.X, annDraw.startPoint.Y),
+                            new PdfSharp.Drawing.XPoint(annDraw.startPoint.X * 72 / 96, page.Height.Point - annDraw.startPoint.Y * 72 / 96 - 30),
                             new PdfSharp.Drawing.XSize(30, 30)));
                         _dataContext.CurrentPdfDocument.Pages[i].Annotations.Add(pta);
                     }
