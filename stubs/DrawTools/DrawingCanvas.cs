@@ -82,7 +82,7 @@ namespace DrawTools
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonDown(e);
-            if (DrawingToolType == DrawToolType.None || Visuals == null)
+            if (DrawingToolType == DrawToolType.None)
             {
                 return;
             }

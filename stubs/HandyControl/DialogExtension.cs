@@ -22,19 +22,15 @@ namespace HandyControl.Tools.Extension
         }
 
         /// <summary>
-        /// Completes with the DataContext's Result when its CloseAction is called, and with the
-        /// default value when the user closes the dialog window.
+        /// CloseAction closes the dialog; once it is closed, the task completes with the
+        /// DataContext's Result, which is still the default when the user just closed the window.
         /// </summary>
         public static Task<TResult> GetResultAsync<TResult>(this Dialog dialog)
         {
             var completion = new TaskCompletionSource<TResult>();
             var context = (IDialogResultable<TResult>)((FrameworkElement)dialog.Content).DataContext;
-            context.CloseAction = () =>
-            {
-                completion.TrySetResult(context.Result);
-                dialog.Close();
-            };
-            dialog.Window.Closed += (sender, e) => completion.TrySetResult(default);
+            context.CloseAction = dialog.Close;
+            dialog.Window.Closed += (sender, e) => completion.SetResult(context.Result);
             return completion.Task;
         }
     }
