@@ -1,5 +1,4 @@
 // Stand-in for the HandyControl library's Dialog: shows a view as a dialog owned by the main window.
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
