@@ -222,11 +222,17 @@ namespace PDFEditor.WPF
         }
 
         /// <summary>
-        /// Requires the current document's element to be a PdfDocumentControlView; otherwise the
-        /// cast yields null and the call throws. Saving happens before the flag is raised.
+        /// Does nothing without a current document. Otherwise requires the current document's
+        /// element to be a PdfDocumentControlView; otherwise the cast yields null and the call
+        /// throws. Saving happens before the flag is raised.
         /// </summary>
         private void DocumentSaveButtonClicked()
         {
+            // With no current document there is nothing to save.
+            if (ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent == null)
+            {
+                return;
+            }
             (ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent.CurrentPdfDocumentUiElementInstance as PdfDocumentControlView).Instance.Save();
             // Setting true then false raises two change notifications, so listeners must act on
             // the true notification; the value always ends false.
@@ -239,6 +245,11 @@ namespace PDFEditor.WPF
         /// </summary>
         private void DocumentSaveAsButtonClicked()
         {
+            // With no current document there is nothing to save.
+            if (ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent == null)
+            {
+                return;
+            }
             (ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent.CurrentPdfDocumentUiElementInstance as PdfDocumentControlView).Instance.SaveAs();
             IsPdfDocumentSave = true;
             IsPdfDocumentSave = false;
@@ -246,6 +257,11 @@ namespace PDFEditor.WPF
 
         private async Task ShowPrintDialog()
         {
+            // With no current document there is nothing to print.
+            if (ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent == null)
+            {
+                return;
+            }
             // A null result skips printing, but it still overwrites the previously stored
             // PrintdialogResult.
             var DialogResult = await Dialog.Show<PrintDialogControlView>("").Initialize<PrintDialogControlViewModel>(vm =>
@@ -264,6 +280,11 @@ namespace PDFEditor.WPF
         private void DocumentZoomChangedButtonClicked(MenuOperationType val)
         {
             PdfDocumentDataModel pdfDocumentDataModel = ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent;
+            // With no current document there is nothing to zoom.
+            if (pdfDocumentDataModel == null)
+            {
+                return;
+            }
             // Any value other than ZoomIn zooms out.
             if (val.Equals(MenuOperationType.ZoomIn))
             {

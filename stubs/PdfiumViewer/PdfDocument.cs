@@ -61,7 +61,7 @@ namespace PdfiumViewer
 
         /// <summary>
         /// Prints every page, or PrinterSettings.FromPage to ToPage (one-based) when PrintRange is
-        /// not AllPages, each fitted into the margin bounds.
+        /// SomePages, each fitted into the margin bounds.
         /// </summary>
         public PrintDocument CreatePrintDocument()
         {
@@ -70,7 +70,7 @@ namespace PdfiumViewer
             document.BeginPrint += (sender, e) =>
             {
                 var settings = document.PrinterSettings;
-                bool all = settings.PrintRange == PrintRange.AllPages;
+                bool all = settings.PrintRange != PrintRange.SomePages;
                 page = all ? 0 : settings.FromPage - 1;
                 lastPage = all ? PageCount - 1 : settings.ToPage - 1;
             };

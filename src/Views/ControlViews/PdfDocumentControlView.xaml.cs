@@ -24,7 +24,7 @@ namespace PDFEditor.WPF.Views.ControlViews
     /// </summary>
     public partial class PdfDocumentControlView : UserControl, IDocumentBaseOperation
     {
-        public static PdfDocumentDataModel _dataContext;
+        public PdfDocumentDataModel _dataContext;
 
         public PdfDocumentControlView Instance => this;
         #region 属性
@@ -292,8 +292,8 @@ namespace PDFEditor.WPF.Views.ControlViews
                 if (!string.IsNullOrEmpty(doc.PrinterSettings.PrinterName) && doc.PrinterSettings.IsValid)
                 {
                     doc.DocumentName = "PDFPrint";
-                    //range 此属性设为Selection时，Print###方法将以PrinterSettings.FromPage；
-                    doc.PrinterSettings.PrintRange = PrintRange.Selection;
+                    //range 此属性设为SomePages时，Print###方法将以PrinterSettings.FromPage至ToPage打印；
+                    doc.PrinterSettings.PrintRange = PrintRange.SomePages;
                     // PrintType is compared with the localized resource texts. A value matching
                     // none of them leaves FromPage and ToPage at their defaults.
                     if (printModel.PrintType == PDFEditor.WPF.Properties.Resources.Print_All)
@@ -379,11 +379,13 @@ namespace PDFEditor.WPF.Views.ControlViews
             {
                 var page = _dataContext.CurrentPdfDocument.Pages[i];
                 var vList = (PageListBox.Items[i] as ItemModel).CurrentVisualList;
-                var pg = XGraphics.FromPdfPage(page);
+                using var pg = XGraphics.FromPdfPage(page);
                 // Presentation units are 1/96 inch, so a 612-point-wide page gives 816 units (612
-                // × 96 / 72), rounded to an int.
-                var bf = ToBitmap(Convert.ToInt32(page.Width.Presentation), Convert.ToInt32(page.Height.Presentation),
-                    GetDpiHelper.GetCurrentDpi(), vList);
+                // × 96 / 72); the pixel size is scaled by DPI / 96, e.g. 1224 at 144 dpi, so the
+                // bitmap covers the whole page, rounded to an int.
+                var dpi = GetDpiHelper.GetCurrentDpi();
+                var bf = ToBitmap(Convert.ToInt32(page.Width.Presentation * dpi.HorizontalDpi / 96), Convert.ToInt32(page.Height.Presentation * dpi.VerticalDpi / 96),
+                    dpi, vList);
                 #region 关于bitmapframe保存为bitmap
 
                 // bf is null when the page has no visuals, and then no image is drawn on it.
