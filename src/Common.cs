@@ -318,7 +318,7 @@ namespace PDFEditor.WPF
             // With no current document the change is dropped.
             if (model != null)
             {
-                model.DrawingTypeA = drawToolType;
+                model.DrawingToolType = drawToolType;
             }
         }
 
@@ -329,7 +329,7 @@ namespace PDFEditor.WPF
             {
                 // Convert.ToUInt32 rounds half to even: 2.5 becomes 2, 3.5 becomes 4, 2.6 becomes
                 // 3. A negative value throws OverflowException.
-                model.StrokeA = Convert.ToUInt32(size);
+                model.StrokeThickness = Convert.ToUInt32(size);
             }
         }
 
@@ -338,7 +338,7 @@ namespace PDFEditor.WPF
             var model = ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent;
             if (model != null)
             {
-                model.FontA = size;
+                model.FontSize = size;
             }
         }
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;

@@ -46,28 +46,28 @@ namespace PDFEditor.WPF.Models
             }
         }
 
-        private DrawToolType _drawingTypeA = DrawToolType.None;
+        private DrawToolType _drawingToolType = DrawToolType.None;
 
-        public DrawToolType DrawingTypeA
+        public DrawToolType DrawingToolType
         {
-            get => _drawingTypeA;
-            set => Set(ref _drawingTypeA, value);
+            get => _drawingToolType;
+            set => Set(ref _drawingToolType, value);
         }
 
-        private uint _strokeA = 2;
+        private uint _strokeThickness = 2;
 
-        public uint StrokeA
+        public uint StrokeThickness
         {
-            get => _strokeA;
-            set => Set(ref _strokeA, value);
+            get => _strokeThickness;
+            set => Set(ref _strokeThickness, value);
         }
 
-        private double _fontA = 16;
+        private double _fontSize = 16;
 
-        public double FontA
+        public double FontSize
         {
-            get => _fontA;
-            set => Set(ref _fontA, value);
+            get => _fontSize;
+            set => Set(ref _fontSize, value);
         }
 
         /// <summary>
