@@ -129,13 +129,13 @@ namespace PDFEditor.WPF.Views.ControlViews
         {
             if (obj == "close")
             {
-                this.ban.Visibility = Visibility.Collapsed;
-                this.banTwo.Visibility = Visibility.Collapsed;
+                this.TopBanner.Visibility = Visibility.Collapsed;
+                this.BottomBanner.Visibility = Visibility.Collapsed;
             }
             else
             {
-                this.ban.Visibility = Visibility.Visible;
-                this.banTwo.Visibility = Visibility.Visible;
+                this.TopBanner.Visibility = Visibility.Visible;
+                this.BottomBanner.Visibility = Visibility.Visible;
                
             }
         }
