@@ -58,15 +58,15 @@ namespace PDFEditor.WPF.Views.ControlViews
         /// <summary>
         /// 初始化一个<see cref="PdfDocumentControlView"/>对象
         /// </summary>
-        public PdfDocumentControlView(PdfDocumentDataModel pddm)
+        public PdfDocumentControlView(PdfDocumentDataModel pdfDocumentDataModel)
         {
             InitializeComponent();
-            _dataContext = pddm;
+            _dataContext = pdfDocumentDataModel;
             DataContext = _dataContext;
-            // totalPage must be set before ListBoxInitializationAsync, because its loop builds one
+            // totalPage must be set before ListBoxInitialization, because its loop builds one
             // item per page from it.
             totalPage = _dataContext.CurrentPreviewPdfDocument.PageCount;
-            ListBoxInitializationAsync();
+            ListBoxInitialization();
             // Only the exact text "close" hides both banners. Any other message shows them,
             // including the "open" sent before exit.
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Register<string>(this, "Advertising", ShowAdvertisingMethod);
@@ -87,7 +87,7 @@ namespace PDFEditor.WPF.Views.ControlViews
         /// <summary>
         /// 加载pdf页和缩略图
         /// </summary>
-        private void ListBoxInitializationAsync()
+        private void ListBoxInitialization()
         {
             // Each page gets one item with an empty visual list. Markings drawn on a page are
             // collected in that list and read back when saving.
@@ -379,25 +379,25 @@ namespace PDFEditor.WPF.Views.ControlViews
             {
                 var page = _dataContext.CurrentPdfDocument.Pages[i];
                 var vList = (PageListBox.Items[i] as ItemModel).CurrentVisualList;
-                using var pg = XGraphics.FromPdfPage(page);
+                using var graphics = XGraphics.FromPdfPage(page);
                 // Presentation units are 1/96 inch, so a 612-point-wide page gives 816 units (612
                 // × 96 / 72); the pixel size is scaled by DPI / 96, e.g. 1224 at 144 dpi, so the
                 // bitmap covers the whole page, rounded to an int.
                 var dpi = GetDpiHelper.GetCurrentDpi();
-                var bf = ToBitmap(Convert.ToInt32(page.Width.Presentation * dpi.HorizontalDpi / 96), Convert.ToInt32(page.Height.Presentation * dpi.VerticalDpi / 96),
+                var bitmapFrame = ToBitmap(Convert.ToInt32(page.Width.Presentation * dpi.HorizontalDpi / 96), Convert.ToInt32(page.Height.Presentation * dpi.VerticalDpi / 96),
                     dpi, vList);
                 #region 关于bitmapframe保存为bitmap
 
-                // bf is null when the page has no visuals, and then no image is drawn on it.
-                if (bf != null)
+                // bitmapFrame is null when the page has no visuals, and then no image is drawn on it.
+                if (bitmapFrame != null)
                 {
                     using (MemoryStream ms = new MemoryStream())
                     {
-                        PngBitmapEncoder pda = new PngBitmapEncoder();
-                        pda.Frames.Add(bf);
-                        pda.Save(ms);
-                        PdfPageDrawImage(pg, ms);
-                        pg.Dispose();
+                        PngBitmapEncoder pngEncoder = new PngBitmapEncoder();
+                        pngEncoder.Frames.Add(bitmapFrame);
+                        pngEncoder.Save(ms);
+                        PdfPageDrawImage(graphics, ms);
+                        graphics.Dispose();
                     }
                 }
 
@@ -488,14 +488,14 @@ namespace PDFEditor.WPF.Views.ControlViews
         /// <summary>
         /// 将image存入pdf中
         /// </summary>
-        private void PdfPageDrawImage(XGraphics page, Stream imgStream)
+        private void PdfPageDrawImage(XGraphics graphics, Stream imgStream)
         {
             using (XImage img = XImage.FromStream(imgStream))
             {
-                page.DrawImage(img, 0, 0);
+                graphics.DrawImage(img, 0, 0);
                 // This runs once for each page that had visuals.
                 _dataContext.UpgradeCurrentPreviewPdfDocument();
-                page.Dispose();
+                graphics.Dispose();
             }
         }
         #endregion 关于pdf画笔保存为image以及存入pdf
@@ -509,16 +509,15 @@ namespace PDFEditor.WPF.Views.ControlViews
         /// <returns></returns>
         public int GetPreviousPageIndex(int currentPageIndex)
         {
-            int index = 1;
             // Page 0 has no previous page and gives -1. Otherwise the result is the index minus
             // one, e.g. 5 → 4, and negative input gives 0.
-            if (Math.Max(0, currentPageIndex - index) == 0 && currentPageIndex == 0)
+            if (Math.Max(0, currentPageIndex - 1) == 0 && currentPageIndex == 0)
             {
                 return -1;
             }
             else
             {
-                return Math.Max(0, currentPageIndex - index);
+                return Math.Max(0, currentPageIndex - 1);
             }
         }
 
@@ -527,15 +526,14 @@ namespace PDFEditor.WPF.Views.ControlViews
         /// </summary>
         public int GetNextPageIndex(int currentPageIndex, int totalPages)
         {
-            int index = 1;
             // With 10 pages, 8 → 9 and 9 → -1. Any index at or past the last page gives -1.
-            if (currentPageIndex + index >= totalPages)
+            if (currentPageIndex + 1 >= totalPages)
             {
                 return -1;
             }
             else
             {
-                return currentPageIndex + index;
+                return currentPageIndex + 1;
             }
         }
         #endregion 获取当前pdf上一页和下一页的索引号
