@@ -49,22 +49,22 @@ namespace PDFEditor.WPF
         {
             get
             {
-                // The Lazy is created on every read, so each access builds a new command and
-                // nothing is cached. The bool argument is ignored.
-                return new Lazy<RelayCommand<bool>>(() => new RelayCommand<bool>(
-                   async (async) =>
+                // Each access builds a new command and nothing is cached. The bool argument is
+                // ignored.
+                return new RelayCommand<bool>(
+                   async _ =>
                    {
                        await ShowPrintDialog();
-                   })).Value;
+                   });
             }
         }
 
-        private PrintModel _printdialogResult;
+        private PrintModel _printDialogResult;
 
-        public PrintModel PrintdialogResult
+        public PrintModel PrintDialogResult
         {
-            get { return _printdialogResult; }
-            set { _printdialogResult = value; }
+            get { return _printDialogResult; }
+            set { _printDialogResult = value; }
         }
 
         public RelayCommand<MenuOperationType> DocumentZoomChangedButtonClickedCommand { get; set; }
@@ -122,7 +122,7 @@ namespace PDFEditor.WPF
                 _fontSizeChangeCommand = value;
             }
         }
-        private bool _isPdfOpenError { get; set; }
+        private bool _isPdfOpenError;
         public bool IsPdfOpenError
         {
             get
@@ -136,21 +136,21 @@ namespace PDFEditor.WPF
             }
         }
 
-        private bool _isPdfOpenError_New { get; set; }
-        public bool IsPdfOpenError_New
+        private bool _isPdfOpenNewError;
+        public bool IsPdfOpenNewError
         {
             get
             {
-                return _isPdfOpenError_New;
+                return _isPdfOpenNewError;
             }
             set
             {
-                _isPdfOpenError_New = value;
-                RaisePropertyChanged("IsPdfOpenError_New");
+                _isPdfOpenNewError = value;
+                RaisePropertyChanged("IsPdfOpenNewError");
             }
         }
 
-        private bool _isPdfDocumentSave { get; set; }
+        private bool _isPdfDocumentSave;
         public bool IsPdfDocumentSave
         {
             get
@@ -167,7 +167,7 @@ namespace PDFEditor.WPF
         /// <summary>
         /// Defaults to true, so the page grid is enabled until something turns it off.
         /// </summary>
-        private bool _isShowPageGridEnabled { get; set; } = true;
+        private bool _isShowPageGridEnabled = true;
         public bool IsShowPageGridEnabled
         {
             get { return _isShowPageGridEnabled; }
@@ -263,17 +263,16 @@ namespace PDFEditor.WPF
                 return;
             }
             // A null result skips printing, but it still overwrites the previously stored
-            // PrintdialogResult.
-            var DialogResult = await Dialog.Show<PrintDialogControlView>("").Initialize<PrintDialogControlViewModel>(vm =>
+            // PrintDialogResult.
+            PrintDialogResult = await Dialog.Show<PrintDialogControlView>("").Initialize<PrintDialogControlViewModel>(vm =>
             {
                 vm.Message = null;
             })
             .GetResultAsync<PrintModel>();
 
-            PrintdialogResult = DialogResult;
-            if (PrintdialogResult != null)
+            if (PrintDialogResult != null)
             {
-                (ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent.CurrentPdfDocumentUiElementInstance as PdfDocumentControlView).Instance.Print(PrintdialogResult);
+                (ServiceLocator.Current.GetInstance<PdfDocumentsPageViewModel>().CurrentPdfDocumentContent.CurrentPdfDocumentUiElementInstance as PdfDocumentControlView).Instance.Print(PrintDialogResult);
             }
         }
 

@@ -25,7 +25,7 @@ namespace PDFEditor.WPF.ViewModels
         /// The bool argument is ignored; every execution runs the exit flow in ShowDialog.
         /// </summary>
         public RelayCommand<bool> ShowDialogCmd =>
-        new Lazy<RelayCommand<bool>>(() => new RelayCommand<bool>(async @async => { await ShowDialog(); })).Value;
+        new RelayCommand<bool>(async _ => { await ShowDialog(); });
 
         #region 属性    
 
@@ -51,7 +51,7 @@ namespace PDFEditor.WPF.ViewModels
                 RaisePropertyChanged("PdfName");
             }
         }
-        private UIElement _pageContentControl { get; set; }
+        private UIElement _pageContentControl;
 
         /// <summary>
         /// 内容页面
@@ -68,7 +68,7 @@ namespace PDFEditor.WPF.ViewModels
                 RaisePropertyChanged("PageContentControl");
             }
         }
-        private UIElement _popupControlContent { get; set; }
+        private UIElement _popupControlContent;
 
         /// <summary>
         /// 设置内容页面
@@ -85,7 +85,7 @@ namespace PDFEditor.WPF.ViewModels
                 RaisePropertyChanged("PopupControlContent");
             }
         }
-        private UIElement _moreControlContent { get; set; }
+        private UIElement _moreControlContent;
 
         /// <summary>
         /// 广告内容页面
@@ -200,8 +200,8 @@ namespace PDFEditor.WPF.ViewModels
                     }
                     catch (Exception)
                     {
-                        Common.Instance.IsPdfOpenError_New = true;
-                        Common.Instance.IsPdfOpenError_New = false;
+                        Common.Instance.IsPdfOpenNewError = true;
+                        Common.Instance.IsPdfOpenNewError = false;
                     }
                 }
             }
@@ -213,8 +213,8 @@ namespace PDFEditor.WPF.ViewModels
         /// <returns></returns>
         private async Task ShowDialog()
         {
-            // flag becomes true when any page holds at least one visual, ink or note.
-            var flag = false;
+            // hasDrawings becomes true when any page holds at least one visual, ink or note.
+            var hasDrawings = false;
             if (ServiceLocator.Current.GetInstance<MainViewModel>().MoreControlContent != null)
             {
                 // The banners are shown again and the extra panel is cleared before exit.
@@ -231,13 +231,13 @@ namespace PDFEditor.WPF.ViewModels
                 try
                 {
                     // If the content is not a PdfDocumentControlView, view is null and the access
-                    // throws. The catch then leaves flag false, so no save prompt appears.
+                    // throws. The catch then leaves hasDrawings false, so no save prompt appears.
                     for (int i = 0; i < view.totalPage; i++)
                     {
                         if ((view.PageListBox.Items[i] as PdfDocumentControlView.ItemModel)
                         .CurrentVisualList.Count > 0)
                         {
-                            flag = true;
+                            hasDrawings = true;
                             break;
                         }
                     }
@@ -246,7 +246,7 @@ namespace PDFEditor.WPF.ViewModels
                 {
                 }
 
-                if (flag)
+                if (hasDrawings)
                 {
                     DialogResult = await HandyControl.Controls.Dialog.Show<SaveDialogControlView>()
                                     .Initialize<SaveDialogControlViewModel>(vm =>

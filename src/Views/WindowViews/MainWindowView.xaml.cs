@@ -54,7 +54,7 @@ namespace PDFEditor.WPF.Views.WindowViews
             {
                 tip = LanguageResource.Tips_OpenError;
             }
-            else if (e.PropertyName == nameof(Common.IsPdfOpenError_New) && common.IsPdfOpenError_New)
+            else if (e.PropertyName == nameof(Common.IsPdfOpenNewError) && common.IsPdfOpenNewError)
             {
                 tip = LanguageResource.Tips_OpenNewError;
             }
